@@ -185,9 +185,7 @@ namespace Milanix.Tunnel
         /// <returns>调用成功则返回 true，否则返回 false。</returns>
         public bool C_BackOff()
         {
-            // This calls the PLC's B-section back-off although the method and its log message name
-            // section C.
-            if (!plc.B_BackOff())
+            if (!plc.C_BackOff())
             {
                 LogHelper.Info($"C_BackOff failed, error={plc.GetLastError()}");
                 return false;

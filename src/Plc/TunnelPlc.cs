@@ -295,7 +295,7 @@ namespace Milanix.Tunnel.Plc
         /// </summary>
         private bool CheckResult(TunnelPlcSDK.RTN_RES res)
         {
-            if (res == TunnelPlcSDK.RTN_RES.RTN_RES_OK)
+            if (res == TunnelPlcSDK.RTN_RES.RTN_OK)
             {
                 this.lastError = null;
                 return true;
