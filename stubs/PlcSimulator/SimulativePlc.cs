@@ -25,7 +25,7 @@ namespace Milanix.Tunnel.Plc.Simulator
         public bool Open()
         {
             IsConnected = true;
-            return Succeed();
+            return Check(true, null);
         }
 
         public void Close()
@@ -35,7 +35,7 @@ namespace Milanix.Tunnel.Plc.Simulator
 
         public PlcStatus GetStatus()
         {
-            if (!Connected())
+            if (!Check(true, null))
             {
                 return null;
             }
@@ -55,7 +55,7 @@ namespace Milanix.Tunnel.Plc.Simulator
 
         public bool ScanBarcodeSuccess() => Door(false);
 
-        public bool WeighingCompleted() => Connected();
+        public bool WeighingCompleted() => Check(true, null);
 
         public bool ReadTagsSuccess() => Door(true);
 
@@ -97,57 +97,38 @@ namespace Milanix.Tunnel.Plc.Simulator
 
         public bool Send(string hexString)
         {
-            if (!Connected())
-            {
-                return false;
-            }
-            if (string.IsNullOrEmpty(hexString) || hexString.Length % 2 != 0 || !hexString.All(char.IsAsciiHexDigit))
-            {
-                return Fail("Not a hex command: " + hexString);
-            }
-            return Succeed();
+            var isHex = !string.IsNullOrEmpty(hexString) && hexString.Length % 2 == 0 && hexString.All(char.IsAsciiHexDigit);
+            return Check(isHex, "Not a hex command: " + hexString);
         }
 
         public bool SetM(int mNo, bool isOn)
         {
-            if (!Connected())
+            if (!Check(mNo >= 0 && mNo < coils.Length, "M out of range: " + mNo))
             {
                 return false;
             }
-            if (mNo < 0 || mNo >= coils.Length)
-            {
-                return Fail("M out of range: " + mNo);
-            }
             coils[mNo] = isOn;
-            return Succeed();
+            return true;
         }
 
         public bool SetD(int dNo, int data)
         {
-            if (!Connected())
+            if (!Check(dNo >= 0 && dNo < this.data.Length, "D out of range: " + dNo))
             {
                 return false;
             }
-            if (dNo < 0 || dNo >= this.data.Length)
-            {
-                return Fail("D out of range: " + dNo);
-            }
             this.data[dNo] = data;
-            return Succeed();
+            return true;
         }
 
         public bool GetD(int dNo, ref int data)
         {
-            if (!Connected())
+            if (!Check(dNo >= 0 && dNo < this.data.Length, "D out of range: " + dNo))
             {
                 return false;
             }
-            if (dNo < 0 || dNo >= this.data.Length)
-            {
-                return Fail("D out of range: " + dNo);
-            }
             data = this.data[dNo];
-            return Succeed();
+            return true;
         }
 
         public object GetLastError()
@@ -168,7 +149,7 @@ namespace Milanix.Tunnel.Plc.Simulator
         /// </summary>
         private bool Convey(int[] section, int motion)
         {
-            if (!Connected())
+            if (!Check(true, null))
             {
                 return false;
             }
@@ -176,24 +157,16 @@ namespace Milanix.Tunnel.Plc.Simulator
             {
                 coils[m] = m == motion;
             }
-            return Succeed();
-        }
-
-        private bool Connected()
-        {
-            return IsConnected ? Succeed() : Fail("Connection closed");
-        }
-
-        private bool Succeed()
-        {
-            lastError = null;
             return true;
         }
 
-        private bool Fail(string error)
+        /// <summary>
+        /// Fails a call on a closed PLC, or one whose arguments are not valid, keeping why.
+        /// </summary>
+        private bool Check(bool valid, string why)
         {
-            lastError = error;
-            return false;
+            lastError = !IsConnected ? "Connection closed" : valid ? null : why;
+            return lastError == null;
         }
     }
 }
