@@ -359,14 +359,21 @@ namespace Milanix.Tunnel
                 cancellationTokenSource.Cancel();
             }
 
-            // If the reader fails to stop, the token has already been cancelled but IsStarted
-            // remains true, so a later Start returns true without creating a new thread.
+            // The thread is waited for, unless Stop is called from one of its own event handlers,
+            // so a poll in progress cannot start the reader again after it is stopped below.
+            if (thread != null && thread != Thread.CurrentThread)
+            {
+                thread.Join();
+            }
+
+            // The thread has ended or is cancelled, so the tunnel counts as stopped even if the
+            // reader fails to stop, and a later Start creates a new thread.
+            tunnelStarted = false;
             if (!StopReader())
             {
                 return false;
             }
 
-            tunnelStarted = false;
             return true;
         }
 

@@ -15,6 +15,10 @@ namespace Milanix.Tunnel.Adapter
 
         public int GPODuration { get; set; } = 2000;
 
+        // Count the pulses on each port, so only the task of the latest pulse switches it off.
+        private int successPulses = 0;
+        private int failurePulses = 0;
+
         public R303Adapter(TunnelConfig tunnelConfig)
             : base(tunnelConfig)
         {
@@ -73,14 +77,15 @@ namespace Milanix.Tunnel.Adapter
 
             //添加GPO Port1。
             this.reader.SetGPO(1, true);
+            int pulse = System.Threading.Interlocked.Increment(ref this.successPulses);
 
-            // The pulse is turned off on a background task, so the caller does not wait. The
-            // reader is checked again because it may have been closed or disconnected during the
-            // sleep.
+            // The pulse is turned off on a background task, so the caller does not wait; a later
+            // pulse leaves that to its own task. The reader is checked again because it may have
+            // been closed or disconnected during the sleep.
             Task.Run(() =>
             {
                 System.Threading.Thread.Sleep(this.GPODuration);
-                if (this.reader != null && this.reader.IsConnected)
+                if (pulse == this.successPulses && this.reader != null && this.reader.IsConnected)
                 {
                     //取消GPO Port1。
                     this.reader.SetGPO(1, false);
@@ -99,12 +104,13 @@ namespace Milanix.Tunnel.Adapter
 
             //添加GPO Port2。
             this.reader.SetGPO(2, true);
+            int pulse = System.Threading.Interlocked.Increment(ref this.failurePulses);
 
             // Same pulse timing as above, on port 2.
             Task.Run(() =>
             {
                 System.Threading.Thread.Sleep(this.GPODuration);
-                if (this.reader != null && this.reader.IsConnected)
+                if (pulse == this.failurePulses && this.reader != null && this.reader.IsConnected)
                 {
                     //取消GPO Port2。
                     this.reader.SetGPO(2, false);

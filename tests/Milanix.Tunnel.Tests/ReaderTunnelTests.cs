@@ -175,6 +175,82 @@ namespace Milanix.Tunnel.Tests
         }
 
         [Fact]
+        public void StopWaitsForAPollInProgress()
+        {
+            var tunnel = TestTunnels.Open<ITunnel>(TunnelType.ReaderOnly, TestTunnels.Config(PlcType.Sotfware, "E1"));
+            Assert.True(tunnel.CloseDoor());
+            var polling = new ManualResetEventSlim();
+            var polled = new ManualResetEventSlim();
+            tunnel.PlcStateChanged += (t, e) =>
+            {
+                polling.Set();
+                // Keeps the first poll, which sees the shield, going while Stop is called.
+                Thread.Sleep(500);
+                polled.Set();
+            };
+            Assert.True(tunnel.Start());
+            Assert.True(polling.Wait(TestTunnels.Timeout));
+
+            Assert.True(tunnel.Stop());
+            Assert.True(polled.IsSet);
+            Assert.False(tunnel.Reader.IsStarted);
+            tunnel.Close();
+        }
+
+        /// <summary>
+        /// A reader that starts but fails every stop.
+        /// </summary>
+        private class StuckReader : IReader
+        {
+            public StuckReader(ConnectionConfig connectionConfig)
+            {
+            }
+
+            public bool IsConnected { get; private set; }
+
+            public bool IsStarted { get; private set; }
+
+            public event ReaderTagsReportedEventHandler TagsReported { add { } remove { } }
+            public event ReaderEventHandler ReaderStarted { add { } remove { } }
+            public event ReaderEventHandler ReaderStopped { add { } remove { } }
+
+            public bool Open() => IsConnected = true;
+
+            public void Close() => IsConnected = false;
+
+            public bool Start() => IsStarted = true;
+
+            public bool Stop() => false;
+
+            public bool SetConfig(IReaderConfig readerConfig) => true;
+
+            public bool SetConfig(string jsonConfig) => true;
+
+            public bool SetGPITrigger(bool enabled, int port) => true;
+
+            public bool SetGPO(int port, bool on) => true;
+        }
+
+        [Fact]
+        public void FailedReaderStopStillEndsTheLoop()
+        {
+            DeviceRegister.RegisterDevice("StuckReader", typeof(StuckReader));
+            var config = TestTunnels.Config(PlcType.Sotfware);
+            config.ReaderType = ReaderType.Other;
+            config.ReaderConnectionConfig.Args = new object[] { "StuckReader", typeof(StuckReader).FullName };
+            var tunnel = TestTunnels.Open<ITunnel>(TunnelType.ReaderOnly, config);
+            Assert.True(tunnel.Start());
+            Assert.True(tunnel.StartReader());
+
+            Assert.False(tunnel.Stop());
+            Assert.False(tunnel.IsStarted);
+            var events = new TunnelEvents(tunnel);
+            Assert.True(tunnel.Start());
+            Assert.True(events.PlcStates.Next().AutoMode);
+            tunnel.Close();
+        }
+
+        [Fact]
         public void FailureInTheLoopIsReportedAndTheLoopGoesOn()
         {
             var tunnel = TestTunnels.Open<ITunnel>(TunnelType.ReaderOnly, TestTunnels.Config(PlcType.Sotfware));
