@@ -30,7 +30,7 @@ namespace Milanix.Tunnel
         /// Last status seen by the worker thread; used to raise PlcStateChanged only on change and
         /// reset by Start so the first poll always raises it.
         /// </summary>
-        private PlcStatus lstPlcStatus = null;
+        private PlcStatus lastPlcStatus = null;
         /// <summary>
         /// Timestamp of the current scan, down to milliseconds, stamped on every tag and
         /// reader-state event so one pass can be grouped.
@@ -40,7 +40,7 @@ namespace Milanix.Tunnel
         /// Time of the last automatic stop; a new start waits ShieldAntiShake ms after it to
         /// debounce the shield signal.
         /// </summary>
-        private DateTime? lstReaderAutoStopTime = null;
+        private DateTime? lastReaderAutoStopTime = null;
         /// <summary>
         /// Tags already reported in the current scan; cleared on every reader start, so duplicates
         /// are filtered within one scan only.
@@ -327,9 +327,9 @@ namespace Milanix.Tunnel
 
             // The flags are reset so a restarted thread treats the first status as new and may
             // start the reader at once.
-            lstPlcStatus = null;
+            lastPlcStatus = null;
             canStartReader = true;
-            lstReaderAutoStopTime = null;
+            lastReaderAutoStopTime = null;
 
             cancellationTokenSource = new CancellationTokenSource();
             // The token is captured from the field when the thread runs; each Start creates a new
@@ -395,14 +395,14 @@ namespace Milanix.Tunnel
                         continue;
                     }
 
-                    if (lstPlcStatus == null)
+                    if (lastPlcStatus == null)
                     {
-                        lstPlcStatus = status;
+                        lastPlcStatus = status;
                         PlcStateChanged?.Invoke(this, new TunnelPlcStateChangedEventArgs { PlcStatus = status, CreateTime = DateTime.Now });
                     }
-                    else if (!lstPlcStatus.Equals(status))
+                    else if (!lastPlcStatus.Equals(status))
                     {
-                        lstPlcStatus = status;
+                        lastPlcStatus = status;
                         PlcStateChanged?.Invoke(this, new TunnelPlcStateChangedEventArgs { PlcStatus = status, CreateTime = DateTime.Now });
                     }
 
@@ -417,7 +417,7 @@ namespace Milanix.Tunnel
                             if (canStartReader)
                             {
                                 // 是否达到防抖延时
-                                if (!lstReaderAutoStopTime.HasValue || (DateTime.Now - lstReaderAutoStopTime.Value).TotalMilliseconds > ShieldAntiShake)
+                                if (!lastReaderAutoStopTime.HasValue || (DateTime.Now - lastReaderAutoStopTime.Value).TotalMilliseconds > ShieldAntiShake)
                                 {
                                     if (StartReader()) //  默认模式下，根据屏蔽状态启动读写器（因为此时没有指令持续屏蔽）
                                     {
@@ -433,7 +433,7 @@ namespace Milanix.Tunnel
                             if (StopReader()) // 默认模式下，根据光眼状态停止读写器
                             {
                                 canStartReader = true;
-                                lstReaderAutoStopTime = DateTime.Now;
+                                lastReaderAutoStopTime = DateTime.Now;
                             }
                         }
                     }
@@ -500,7 +500,7 @@ namespace Milanix.Tunnel
             // start event carry this scan's ID.
             tagsScanId = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             PurgeTags();
-            LogHelper.Info($"启动读写器，扫描编号：{tagsScanId}，屏蔽状态：{lstPlcStatus?.Shield}");
+            LogHelper.Info($"启动读写器，扫描编号：{tagsScanId}，屏蔽状态：{lastPlcStatus?.Shield}");
             return StartReaderInternal();
         }
 
@@ -530,7 +530,7 @@ namespace Milanix.Tunnel
             }
             // The count adds both lists, so it is the number of distinct tags reported in this
             // scan.
-            LogHelper.Info($"停止读写器，扫描编号：{tagsScanId}，屏蔽状态：{lstPlcStatus?.Shield}，扫描数量：{tidList.Count + epcList.Count}");
+            LogHelper.Info($"停止读写器，扫描编号：{tagsScanId}，屏蔽状态：{lastPlcStatus?.Shield}，扫描数量：{tidList.Count + epcList.Count}");
             if (!reader.Stop())
             {
                 LogHelper.Info("停止读写器失败");

@@ -22,9 +22,9 @@ namespace Milanix.Tunnel.Plc
 
         private object lastError;
 
-        public TunnelPlc(PlcType type, ConnectionConfig connnection)
+        public TunnelPlc(PlcType type, ConnectionConfig connectionConfig)
         {
-            this.connectionConfig = connnection;
+            this.connectionConfig = connectionConfig;
             this.plcType = type;
         }
 
@@ -266,9 +266,9 @@ namespace Milanix.Tunnel.Plc
             return CheckResult(result);
         }
 
-        public bool SetM(int mVal, bool isOn)
+        public bool SetM(int mNo, bool isOn)
         {
-            var result = TunnelPlcSDK.tunnelPlc_setM(this.hPlc, mVal, isOn);
+            var result = TunnelPlcSDK.tunnelPlc_setM(this.hPlc, mNo, isOn);
             return CheckResult(result);
         }
 
