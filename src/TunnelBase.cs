@@ -233,7 +233,7 @@ namespace Milanix.Tunnel
                     return false;
                 }
 
-                if (!((IDevice)reader).Open())
+                if (!reader.Open())
                 {
                     LogHelper.Info("连接读写器失败");
                     // Every later failure closes all connected devices, so a failed Open leaves no
@@ -314,7 +314,7 @@ namespace Milanix.Tunnel
         {
             // Start requires Open to have succeeded; otherwise it returns false and no thread is
             // created.
-            if (!plc.IsConnected || !((IDevice)reader).IsConnected)
+            if (!plc.IsConnected || !reader.IsConnected)
             {
                 return false;
             }
