@@ -17,7 +17,7 @@ namespace Milanix.Tunnel.Plc
                 case PlcType.Simulator:
                     var assemblyName = "ROV-Plc-Simulator";
                     var nameSpace = "Milanix.Tunnel.Plc.Simulator";
-                    var className = string.Format("{0}.{1}", nameSpace, "SimulativePlc");
+                    var className = string.Format("{0}.SimulativePlc", nameSpace);
                     // Unlike the reader factory, no constructor arguments are passed, so the
                     // simulator ignores connectionConfig.
                     plc = DeviceFactory.Create<IPlc>(assemblyName, nameSpace, className);
