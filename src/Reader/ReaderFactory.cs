@@ -21,51 +21,49 @@ namespace Milanix.Tunnel.Reader
             switch (readerType)
             {
                 case ReaderType.Impinj:
-                    assemblyName = "Impinj-All";
+                    assemblyName = ReaderNames.Impinj_All;
                     nameSpace = "Milanix.Reader.Impinjs";
                     className = string.Format("{0}.ImpinjReader", nameSpace);
                     break;
 
                 case ReaderType.RoyalRay_R2000:
-                    assemblyName = "RoyalRay-R2000";
+                    assemblyName = ReaderNames.RoyalRay_R2000_All;
                     nameSpace = "Milanix.Reader.RoyalRay";
                     className = string.Format("{0}.R2000Reader", nameSpace);
                     break;
 
                 case ReaderType.Silion:
-                    assemblyName = "Silion-All";
+                    assemblyName = ReaderNames.Silion_All;
                     nameSpace = "Milanix.Reader.Silion";
                     className = string.Format("{0}.SilionReader", nameSpace);
                     break;
 
                 case ReaderType.ThingMagic:
-                    assemblyName = "ThingMagic-All";
+                    assemblyName = ReaderNames.ThingMagic_All;
                     nameSpace = "Milanix.Reader.ThingMagics";
                     className = string.Format("{0}.ThingMagicReader", nameSpace);
                     break;
 
                 case ReaderType.ROV_Simulator:
-                    assemblyName = "ROV-Reader-Simulator";
+                    assemblyName = ReaderNames.ROV_Reader_Simulator;
                     nameSpace = "Milanix.Reader.Simulator";
-                    // Same "namespace.class" shape as the other cases, built with a second
-                    // placeholder.
-                    className = string.Format("{0}.{1}", nameSpace, "SimulativeReader");
+                    className = string.Format("{0}.SimulativeReader", nameSpace);
                     break;
 
                 case ReaderType.Zebra:
-                    assemblyName = "Zebra-FX";
+                    assemblyName = ReaderNames.Zebra_FX;
                     nameSpace = "Milanix.Reader.Zebra";
                     className = string.Format("{0}.FXSeriesReader", nameSpace);
                     break;
 
                 case ReaderType.NordicID:
-                    assemblyName = "NordicID-All";
+                    assemblyName = ReaderNames.NordicID;
                     nameSpace = "Milanix.Reader.NordicID";
                     className = string.Format("{0}.NurReader", nameSpace);
                     break;
 
                 case ReaderType.CW:
-                    assemblyName = "CW-All";
+                    assemblyName = ReaderNames.CW;
                     nameSpace = "Milanix.Reader.CW";
                     className = string.Format("{0}.CWReader", nameSpace);
                     break;
